@@ -25,6 +25,7 @@ public class BoxesTravel : MonoBehaviour
         // firing again each frame while it keeps sinking.
         if(transform.position.y < -5.5f && !marked)
         {
+            Mark();
             ColorMissed();
             Stop();
 

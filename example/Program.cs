@@ -200,7 +200,9 @@ public static class Program
             {
                 GameObject box = row.transform.GetChild(i).gameObject;
                 SpriteRenderer sprite = box.renderer as SpriteRenderer;
-                screen.Append(" | " + Pixel(box.transform.position) + " " + box.tag + " " + Name(sprite.material.color) + (sprite.sprite ? " " + sprite.sprite.name : ""));
+                Color c = sprite.material.color;
+                string colour = c == green ? "green" : c == red ? "red" : c == grey ? "grey" : "white";
+                screen.Append(" | " + Pixel(box.transform.position) + " " + box.tag + " " + colour + (sprite.sprite ? " " + sprite.sprite.name : ""));
             }
             screen.AppendLine();
         }
@@ -214,10 +216,5 @@ public static class Program
     {
         Vector3 p = Camera.main.WorldToScreenPoint(world);
         return "(" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + ")";
-    }
-
-    static string Name(Color color)
-    {
-        return color == green ? "green" : color == red ? "red" : color == grey ? "grey" : "white";
     }
 }

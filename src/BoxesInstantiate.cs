@@ -115,12 +115,12 @@ public class BoxesInstantiate : MonoBehaviour
         fallSpeed += fallSpeedScale;
 
         // Effect on existing boxes
-        GameObject[] BoxesTravel = GameObject.FindGameObjectsWithTag("Boxes");
+        GameObject[] rows = GameObject.FindGameObjectsWithTag("Boxes");
 
         // New speed is pushed to rows already falling, so all rows keep moving in step.
-        foreach (GameObject star in BoxesTravel)
+        foreach (GameObject row in rows)
         {
-            BoxesTravel component = star.GetComponent("BoxesTravel") as BoxesTravel;
+            BoxesTravel component = row.GetComponent("BoxesTravel") as BoxesTravel;
             component.speed = fallSpeed;
         }
     }

@@ -101,11 +101,11 @@ public class SelectBox : MonoBehaviour
     /// </summary>
     public void  Stop()
     {
-        GameObject[] BoxesTravel = GameObject.FindGameObjectsWithTag("Boxes");
+        GameObject[] rows = GameObject.FindGameObjectsWithTag("Boxes");
 
-        foreach (GameObject star in BoxesTravel)
+        foreach (GameObject row in rows)
         {
-            BoxesTravel component = star.GetComponent("BoxesTravel") as BoxesTravel;
+            BoxesTravel component = row.GetComponent("BoxesTravel") as BoxesTravel;
             component.speed = 0;
         }
 

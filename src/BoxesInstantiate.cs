@@ -61,7 +61,6 @@ public class BoxesInstantiate : MonoBehaviour
             GameObject box = Instantiate(boxes, loadPos + new Vector3(0, i*gap), Quaternion.identity) as GameObject;
             BoxesTravel bt = box.GetComponent("BoxesTravel") as BoxesTravel;
 
-            Transform child = box.transform;
             int r = UnityEngine.Random.Range(0, 4);
 
             // Re-rolls to a different column whenever it repeats the last row's, so the big box
@@ -74,7 +73,7 @@ public class BoxesInstantiate : MonoBehaviour
 
             previous_r = r;
 
-            Transform bigOne = child.GetChild(r);
+            Transform bigOne = box.transform.GetChild(r);
             bigOne.gameObject.tag = "Big";
 
             if(kiss)

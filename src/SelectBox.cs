@@ -29,7 +29,7 @@ public class SelectBox : MonoBehaviour
         if(!stopSelecting)
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit hit = new RaycastHit();
+            RaycastHit hit;
 
             if(Physics.Raycast(ray, out hit, 100.0f))
                 if(Input.GetMouseButtonDown(0))
